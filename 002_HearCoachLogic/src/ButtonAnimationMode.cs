@@ -1,0 +1,13 @@
+using System;
+
+namespace HearCoachLogic
+{
+    public enum ButtonAnimationMode
+    {
+        Vertical,
+        Horizontal,
+        Random,
+        Falling,
+        None
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace HearCoachLogic
+{
+    public enum ButtonSpeed
+    {
+        Slow,
+        Medium,
+        Fast,
+        Random,
+        None
+    }
+}

@@ -1,0 +1,10 @@
+namespace HearCoachLogic
+{
+    public enum Game
+    {
+        Undefined,
+        WordTarget,
+        Repeater,
+        WordRacer
+    }
+}

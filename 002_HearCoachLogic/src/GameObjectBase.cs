@@ -1,0 +1,14 @@
+using SQLite;
+
+namespace HearCoachLogic
+{
+	public class GameObjectBase
+	{
+		public GameObjectBase()
+		{
+		}
+		
+		[AutoIncrement, PrimaryKey]
+		public int Id { get; set; }
+	}
+}

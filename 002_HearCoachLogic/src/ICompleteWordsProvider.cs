@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace HearCoachLogic
+{
+    public interface ICompleteWordsProvider
+    {
+        List<string> CompleteList();
+    }
+}

@@ -1,0 +1,7 @@
+namespace HearCoachLogic
+{
+    public interface IRepeaterGameMode
+    {
+        bool IsNumberMode ();
+    }
+}

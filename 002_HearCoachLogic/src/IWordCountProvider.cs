@@ -1,0 +1,7 @@
+namespace HearCoachLogic
+{
+    public interface IWordCountProvider
+    {
+        int GetAnswerLength();
+    }
+}
