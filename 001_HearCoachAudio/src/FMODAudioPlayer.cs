@@ -222,12 +222,12 @@ namespace HearCoachAudio
 				throw new ArgumentException("channelHandle not found");
 			}
 
-			bool isPlaying = false;
+			bool isPaused = false;
 
-			result = channel.isPlaying(ref isPlaying);
+			result = channel.getPaused(ref isPaused);
 			ERRCHECK(result);
 
-			if (!isPlaying)
+			if (isPaused)
 			{
 				result = channel.setPaused(false);
 				ERRCHECK(result);

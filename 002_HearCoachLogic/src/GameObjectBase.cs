@@ -12,3 +12,5 @@ namespace HearCoachLogic
 		public int Id { get; set; }
 	}
 }
+
+namespace HearCoachLogic.Core { }

@@ -12,7 +12,7 @@ namespace HearCoachLogic
         public WordRacerGameState(XDocument scoringInfo, XDocument progressScoringInfo) : base(scoringInfo)
         {
             Console.WriteLine("In WordRacerGameState Constructor");
-            GameName = HearCoachLogic.Constants.WordRacerGameName;
+            GameName = Constants.WordRacerGameName;
             this.Game = HearCoachLogic.Game.WordRacer;
             this.ProgressScoring = progressScoringInfo;
         }
