@@ -4,6 +4,7 @@
  * getSoftwareFormat reports. A sound's length is read from its WAV header; a channel plays from
  * its start (setDelay DSPCLOCK_START) for that length plus the END_MS delay, not counting time
  * spent paused, and update() fires the END callback of each channel that has just finished.
+ * What a channel plays is written to standard error, the device's log, where a user can "hear" it.
  */
 using System;
 using System.Collections.Generic;
@@ -132,7 +133,7 @@ namespace FMOD
 			long lengthMs = WavLengthMs(name);
 			if (lengthMs < 0)
 				return RESULT.ERR_FORMAT;
-			sound = new Sound { LengthMs = lengthMs, Loop = (mode & MODE.LOOP_NORMAL) != 0 };
+			sound = new Sound { Name = Path.GetFileName(name), LengthMs = lengthMs, Loop = (mode & MODE.LOOP_NORMAL) != 0 };
 			return RESULT.OK;
 		}
 
@@ -150,6 +151,7 @@ namespace FMOD
 				return RESULT.ERR_INVALID_HANDLE;
 			channel = new Channel(this, sound, paused);
 			channels.Add(channel);
+			Console.Error.WriteLine("FMOD: plays " + sound.PlayName);
 			return RESULT.OK;
 		}
 
@@ -221,6 +223,7 @@ namespace FMOD
 
 	public class Sound
 	{
+		internal string Name;
 		internal long LengthMs;
 		internal bool Loop;
 		internal bool Released;
@@ -231,6 +234,11 @@ namespace FMOD
 		internal long PlayLengthMs
 		{
 			get { return sentence == null ? LengthMs : sentence.Sum(index => SubSounds[index].LengthMs); }
+		}
+
+		internal string PlayName
+		{
+			get { return sentence == null ? Name : string.Join(" ", sentence.Select(index => SubSounds[index].Name)); }
 		}
 
 		public RESULT setSubSound(int index, Sound subsound)
