@@ -20,7 +20,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 
 using HearCoachLogic;
-using HearCoachAudio_MonoDroid;
+using HearCoachAudio;
 using AlertDialog = Android.App.AlertDialog;
 using Timer = System.Timers.Timer;
 

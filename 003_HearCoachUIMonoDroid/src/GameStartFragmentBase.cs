@@ -237,7 +237,7 @@ namespace HearCoachUI_MonoDroid
 
             string titleText = GetString(Resource.String.play_today_gameStart_text) + " " + level;
             string bodyText = null;
-            if (_gameInfo.GetGameState().GameName == Game.WordList.ToString())
+            if (_gameInfo.GetGameState().GameName == Game.WordTarget.ToString())
             {
                 bodyText = GetString(Resource.String.play_wordList_body_text);
             }

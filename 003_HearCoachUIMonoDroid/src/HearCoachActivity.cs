@@ -3,7 +3,6 @@ using Android.Util;
 using Android.Widget;
 using HearCoachLogic;
 using System;
-using System.Runtime.Remoting;
 
 namespace HearCoachUI_MonoDroid
 {
@@ -43,7 +42,7 @@ namespace HearCoachUI_MonoDroid
             base.OnPause();
         }
 
-        private void ButtonPressHandler(Action action)
+        internal static void ButtonPressHandler(Action action)
         {
             if (action != null)
             {

@@ -109,19 +109,19 @@ namespace HearCoachUI_MonoDroid
 
         private void NavigateToWordRacerStart()
         {
-            NavigationManager.NavigateToWordRacerStart(this);
+            NavigationManager.NavigateToWordRacerStart(this, CurrentPlayer);
         }
         private void NavigateToWordTargetStart()
         {
-            NavigationManager.NavigateToWordTargetStart(this);
+            NavigationManager.NavigateToWordTargetStart(this, CurrentPlayer);
         }
         private void NavigateToRepeaterStart()
         {
-            NavigationManager.NavigateToRepeaterStart(this);
+            NavigationManager.NavigateToRepeaterStart(this, CurrentPlayer);
         }
         private void NavigateToTrackProgressHome()
         {
-            NavigationManager.NavigateToTrackProgressHome(this);
+            NavigationManager.NavigateToTrackProgressHome(this, CurrentPlayer);
         }
     }
 }

@@ -226,6 +226,75 @@ namespace HearCoachUI_MonoDroid {
 			// aapt resource value: 0x7f02003f
 			public const int wordtargetimagebutton = 2130837567;
 			
+			// aapt resource value: 0x7f020040
+			public const int AccelerationLine = 2130837568;
+			
+			// aapt resource value: 0x7f020041
+			public const int CarShadowLeft = 2130837569;
+			
+			// aapt resource value: 0x7f020042
+			public const int CarShadowRight = 2130837570;
+			
+			// aapt resource value: 0x7f020043
+			public const int cloud1 = 2130837571;
+			
+			// aapt resource value: 0x7f020044
+			public const int cloud2 = 2130837572;
+			
+			// aapt resource value: 0x7f020045
+			public const int cloud3 = 2130837573;
+			
+			// aapt resource value: 0x7f020046
+			public const int EndifRoutedCircle = 2130837574;
+			
+			// aapt resource value: 0x7f020047
+			public const int finishbanner = 2130837575;
+			
+			// aapt resource value: 0x7f020048
+			public const int gamebanner = 2130837576;
+			
+			// aapt resource value: 0x7f020049
+			public const int GameBanner = 2130837577;
+			
+			// aapt resource value: 0x7f02004a
+			public const int GameViewBackground = 2130837578;
+			
+			// aapt resource value: 0x7f02004b
+			public const int IncorrectCircle = 2130837579;
+			
+			// aapt resource value: 0x7f02004c
+			public const int MainCircle = 2130837580;
+			
+			// aapt resource value: 0x7f02004d
+			public const int messagebox = 2130837581;
+			
+			// aapt resource value: 0x7f02004e
+			public const int play_button_paused = 2130837582;
+			
+			// aapt resource value: 0x7f02004f
+			public const int play_button_resume = 2130837583;
+			
+			// aapt resource value: 0x7f020050
+			public const int side_banner_wordracer = 2130837584;
+			
+			// aapt resource value: 0x7f020051
+			public const int side_banner_wordtarget = 2130837585;
+			
+			// aapt resource value: 0x7f020052
+			public const int SpeechPerceptionTraining = 2130837586;
+			
+			// aapt resource value: 0x7f020053
+			public const int tile = 2130837587;
+			
+			// aapt resource value: 0x7f020054
+			public const int WordRacer = 2130837588;
+			
+			// aapt resource value: 0x7f020055
+			public const int wordRacerHomeIconv3 = 2130837589;
+			
+			// aapt resource value: 0x7f020056
+			public const int WordTarget = 2130837590;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -785,6 +854,366 @@ namespace HearCoachUI_MonoDroid {
 			// aapt resource value: 0x7f0700a0
 			public const int wordTargetTimePlayedTitleTextView = 2131165344;
 			
+			// aapt resource value: 0x7f0700b7
+			public const int answer_box = 2131165367;
+			
+			// aapt resource value: 0x7f0700b8
+			public const int appInfoTextView = 2131165368;
+			
+			// aapt resource value: 0x7f0700b9
+			public const int attempt = 2131165369;
+			
+			// aapt resource value: 0x7f0700ba
+			public const int board_result_text = 2131165370;
+			
+			// aapt resource value: 0x7f0700bb
+			public const int btnPlay = 2131165371;
+			
+			// aapt resource value: 0x7f0700bc
+			public const int btnPlayAgain = 2131165372;
+			
+			// aapt resource value: 0x7f0700bd
+			public const int btnQuit = 2131165373;
+			
+			// aapt resource value: 0x7f0700be
+			public const int btnTrackProgress = 2131165374;
+			
+			// aapt resource value: 0x7f0700bf
+			public const int ButtonEight = 2131165375;
+			
+			// aapt resource value: 0x7f0700c0
+			public const int ButtonEightLabel = 2131165376;
+			
+			// aapt resource value: 0x7f0700c1
+			public const int ButtonEleven = 2131165377;
+			
+			// aapt resource value: 0x7f0700c2
+			public const int ButtonElevenLabel = 2131165378;
+			
+			// aapt resource value: 0x7f0700c3
+			public const int ButtonFifteen = 2131165379;
+			
+			// aapt resource value: 0x7f0700c4
+			public const int ButtonFifteenLabel = 2131165380;
+			
+			// aapt resource value: 0x7f0700c5
+			public const int ButtonFive = 2131165381;
+			
+			// aapt resource value: 0x7f0700c6
+			public const int ButtonFiveLabel = 2131165382;
+			
+			// aapt resource value: 0x7f0700c7
+			public const int ButtonFour = 2131165383;
+			
+			// aapt resource value: 0x7f0700c8
+			public const int ButtonFourLabel = 2131165384;
+			
+			// aapt resource value: 0x7f0700c9
+			public const int ButtonFourteen = 2131165385;
+			
+			// aapt resource value: 0x7f0700ca
+			public const int ButtonFourteenLabel = 2131165386;
+			
+			// aapt resource value: 0x7f0700cb
+			public const int ButtonNine = 2131165387;
+			
+			// aapt resource value: 0x7f0700cc
+			public const int ButtonNineLabel = 2131165388;
+			
+			// aapt resource value: 0x7f0700cd
+			public const int ButtonOne = 2131165389;
+			
+			// aapt resource value: 0x7f0700ce
+			public const int ButtonOneLabel = 2131165390;
+			
+			// aapt resource value: 0x7f0700cf
+			public const int ButtonSeven = 2131165391;
+			
+			// aapt resource value: 0x7f0700d0
+			public const int ButtonSevenLabel = 2131165392;
+			
+			// aapt resource value: 0x7f0700d1
+			public const int ButtonSix = 2131165393;
+			
+			// aapt resource value: 0x7f0700d2
+			public const int ButtonSixLabel = 2131165394;
+			
+			// aapt resource value: 0x7f0700d3
+			public const int buttonsLayout = 2131165395;
+			
+			// aapt resource value: 0x7f0700d4
+			public const int ButtonTen = 2131165396;
+			
+			// aapt resource value: 0x7f0700d5
+			public const int ButtonTenLabel = 2131165397;
+			
+			// aapt resource value: 0x7f0700d6
+			public const int ButtonThirteen = 2131165398;
+			
+			// aapt resource value: 0x7f0700d7
+			public const int ButtonThirteenLabel = 2131165399;
+			
+			// aapt resource value: 0x7f0700d8
+			public const int ButtonThree = 2131165400;
+			
+			// aapt resource value: 0x7f0700d9
+			public const int ButtonThreeLabel = 2131165401;
+			
+			// aapt resource value: 0x7f0700da
+			public const int ButtonTwelve = 2131165402;
+			
+			// aapt resource value: 0x7f0700db
+			public const int ButtonTwelveLabel = 2131165403;
+			
+			// aapt resource value: 0x7f0700dc
+			public const int ButtonTwo = 2131165404;
+			
+			// aapt resource value: 0x7f0700dd
+			public const int ButtonTwoLabel = 2131165405;
+			
+			// aapt resource value: 0x7f0700de
+			public const int chevronleft = 2131165406;
+			
+			// aapt resource value: 0x7f0700df
+			public const int chevronright = 2131165407;
+			
+			// aapt resource value: 0x7f0700e0
+			public const int cment_highscore = 2131165408;
+			
+			// aapt resource value: 0x7f0700e1
+			public const int cment_highscore_text = 2131165409;
+			
+			// aapt resource value: 0x7f0700e2
+			public const int cment_time = 2131165410;
+			
+			// aapt resource value: 0x7f0700e3
+			public const int cment_time_text = 2131165411;
+			
+			// aapt resource value: 0x7f0700e4
+			public const int gameFrameLayout = 2131165412;
+			
+			// aapt resource value: 0x7f0700e5
+			public const int gameicon = 2131165413;
+			
+			// aapt resource value: 0x7f0700e6
+			public const int gameStartBodyText = 2131165414;
+			
+			// aapt resource value: 0x7f0700e7
+			public const int gameStartButton = 2131165415;
+			
+			// aapt resource value: 0x7f0700e8
+			public const int gameStartGameIcon = 2131165416;
+			
+			// aapt resource value: 0x7f0700e9
+			public const int gameStartGameNameText = 2131165417;
+			
+			// aapt resource value: 0x7f0700ea
+			public const int gameStartSetVolumeButton = 2131165418;
+			
+			// aapt resource value: 0x7f0700eb
+			public const int gameStartVolumeSeekBar = 2131165419;
+			
+			// aapt resource value: 0x7f0700ec
+			public const int gameStartVolumeText = 2131165420;
+			
+			// aapt resource value: 0x7f0700ed
+			public const int historyScrollView = 2131165421;
+			
+			// aapt resource value: 0x7f0700ee
+			public const int indicatorLayout = 2131165422;
+			
+			// aapt resource value: 0x7f0700ef
+			public const int ivGameCompletedIcon = 2131165423;
+			
+			// aapt resource value: 0x7f0700f0
+			public const int layoutChearing = 2131165424;
+			
+			// aapt resource value: 0x7f0700f1
+			public const int layoutConcentration = 2131165425;
+			
+			// aapt resource value: 0x7f0700f2
+			public const int layoutWordRacer = 2131165426;
+			
+			// aapt resource value: 0x7f0700f3
+			public const int linear_content = 2131165427;
+			
+			// aapt resource value: 0x7f0700f4
+			public const int linearlayout = 2131165428;
+			
+			// aapt resource value: 0x7f0700f5
+			public const int linearLayoutInScroll = 2131165429;
+			
+			// aapt resource value: 0x7f0700f6
+			public const int llPaused = 2131165430;
+			
+			// aapt resource value: 0x7f0700f7
+			public const int llTrackProgress = 2131165431;
+			
+			// aapt resource value: 0x7f0700f8
+			public const int optionsMenuInfo = 2131165432;
+			
+			// aapt resource value: 0x7f0700f9
+			public const int progressbarRoundTime = 2131165433;
+			
+			// aapt resource value: 0x7f0700fa
+			public const int racer_highscore = 2131165434;
+			
+			// aapt resource value: 0x7f0700fb
+			public const int racer_highscore_text = 2131165435;
+			
+			// aapt resource value: 0x7f0700fc
+			public const int racer_time = 2131165436;
+			
+			// aapt resource value: 0x7f0700fd
+			public const int racer_time_text = 2131165437;
+			
+			// aapt resource value: 0x7f0700fe
+			public const int repeaterButton = 2131165438;
+			
+			// aapt resource value: 0x7f0700ff
+			public const int score_text = 2131165439;
+			
+			// aapt resource value: 0x7f070100
+			public const int text_game_name = 2131165440;
+			
+			// aapt resource value: 0x7f070101
+			public const int textviewLevelHeader = 2131165441;
+			
+			// aapt resource value: 0x7f070102
+			public const int textviewLevelValue = 2131165442;
+			
+			// aapt resource value: 0x7f070103
+			public const int textviewProgressHeader = 2131165443;
+			
+			// aapt resource value: 0x7f070104
+			public const int textviewScoreHeader = 2131165444;
+			
+			// aapt resource value: 0x7f070105
+			public const int time_text = 2131165445;
+			
+			// aapt resource value: 0x7f070106
+			public const int time_text2 = 2131165446;
+			
+			// aapt resource value: 0x7f070107
+			public const int tvAttemptResult = 2131165447;
+			
+			// aapt resource value: 0x7f070108
+			public const int tvcorrect = 2131165448;
+			
+			// aapt resource value: 0x7f070109
+			public const int tvGameName = 2131165449;
+			
+			// aapt resource value: 0x7f07010a
+			public const int tvincorrect = 2131165450;
+			
+			// aapt resource value: 0x7f07010b
+			public const int tvNumberCorrect = 2131165451;
+			
+			// aapt resource value: 0x7f07010c
+			public const int tvNumberCorrectLabel = 2131165452;
+			
+			// aapt resource value: 0x7f07010d
+			public const int tvPaused = 2131165453;
+			
+			// aapt resource value: 0x7f07010e
+			public const int tvPoints = 2131165454;
+			
+			// aapt resource value: 0x7f07010f
+			public const int tvProgress = 2131165455;
+			
+			// aapt resource value: 0x7f070110
+			public const int tvScore = 2131165456;
+			
+			// aapt resource value: 0x7f070111
+			public const int tvscore = 2131165457;
+			
+			// aapt resource value: 0x7f070112
+			public const int tvScoreLabel = 2131165458;
+			
+			// aapt resource value: 0x7f070113
+			public const int tvTime = 2131165459;
+			
+			// aapt resource value: 0x7f070114
+			public const int tvTimeLabel = 2131165460;
+			
+			// aapt resource value: 0x7f070115
+			public const int tvTrackProgress = 2131165461;
+			
+			// aapt resource value: 0x7f070116
+			public const int welcomeTextView = 2131165462;
+			
+			// aapt resource value: 0x7f070117
+			public const int word_five = 2131165463;
+			
+			// aapt resource value: 0x7f070118
+			public const int word_four = 2131165464;
+			
+			// aapt resource value: 0x7f070119
+			public const int word_one = 2131165465;
+			
+			// aapt resource value: 0x7f07011a
+			public const int word_racer_race_way = 2131165466;
+			
+			// aapt resource value: 0x7f07011b
+			public const int word_six = 2131165467;
+			
+			// aapt resource value: 0x7f07011c
+			public const int word_target_highscore = 2131165468;
+			
+			// aapt resource value: 0x7f07011d
+			public const int word_target_highscore_text = 2131165469;
+			
+			// aapt resource value: 0x7f07011e
+			public const int word_target_text = 2131165470;
+			
+			// aapt resource value: 0x7f07011f
+			public const int word_target_time = 2131165471;
+			
+			// aapt resource value: 0x7f070120
+			public const int word_target_time_text = 2131165472;
+			
+			// aapt resource value: 0x7f070121
+			public const int word_three = 2131165473;
+			
+			// aapt resource value: 0x7f070122
+			public const int word_two = 2131165474;
+			
+			// aapt resource value: 0x7f070123
+			public const int WordButtonEight = 2131165475;
+			
+			// aapt resource value: 0x7f070124
+			public const int WordButtonFive = 2131165476;
+			
+			// aapt resource value: 0x7f070125
+			public const int WordButtonFour = 2131165477;
+			
+			// aapt resource value: 0x7f070126
+			public const int WordButtonNine = 2131165478;
+			
+			// aapt resource value: 0x7f070127
+			public const int WordButtonOne = 2131165479;
+			
+			// aapt resource value: 0x7f070128
+			public const int WordButtonSeven = 2131165480;
+			
+			// aapt resource value: 0x7f070129
+			public const int WordButtonSix = 2131165481;
+			
+			// aapt resource value: 0x7f07012a
+			public const int WordButtonThree = 2131165482;
+			
+			// aapt resource value: 0x7f07012b
+			public const int WordButtonTwo = 2131165483;
+			
+			// aapt resource value: 0x7f07012c
+			public const int wordracer_sentence_textview = 2131165484;
+			
+			// aapt resource value: 0x7f07012d
+			public const int wordRacerButton = 2131165485;
+			
+			// aapt resource value: 0x7f07012e
+			public const int wordTargetButton = 2131165486;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -834,6 +1263,33 @@ namespace HearCoachUI_MonoDroid {
 			// aapt resource value: 0x7f03000c
 			public const int WordTargetGame = 2130903052;
 
+			// aapt resource value: 0x7f03000d
+			public const int FragmentGameEnd = 2130903053;
+
+			// aapt resource value: 0x7f03000e
+			public const int FragmentGameStart = 2130903054;
+
+			// aapt resource value: 0x7f03000f
+			public const int GameView = 2130903055;
+
+			// aapt resource value: 0x7f030010
+			public const int HomeActivity = 2130903056;
+
+			// aapt resource value: 0x7f030011
+			public const int start_fragment_word_racer = 2130903057;
+
+			// aapt resource value: 0x7f030012
+			public const int start_fragment_word_target = 2130903058;
+
+			// aapt resource value: 0x7f030013
+			public const int TrackProgress = 2130903059;
+
+			// aapt resource value: 0x7f030014
+			public const int word_racer_play_fragment_layout = 2130903060;
+
+			// aapt resource value: 0x7f030015
+			public const int WTPlay = 2130903061;
+
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -854,6 +1310,9 @@ namespace HearCoachUI_MonoDroid {
 
 			// aapt resource value: 0x7f060002
 			public const int support_action = 2131099650;
+
+			// aapt resource value: 0x7f060003
+			public const int menu = 2131099651;
 
 			static Menu()
 			{
@@ -1807,6 +2266,117 @@ namespace HearCoachUI_MonoDroid {
 			
 			// aapt resource value: 0x7f040139
 			public const int zlItlFHOtext = 2130968889;
+			
+			// aapt resource value: 0x7f04013a
+			public const int AppName = 2130968890;
+			
+			// aapt resource value: 0x7f04013b
+			public const int concentration_game_name = 2130968891;
+			
+			// aapt resource value: 0x7f04013c
+			public const int GameName_WordRacer = 2130968892;
+			
+			// aapt resource value: 0x7f04013d
+			public const int GameName_WordTarget = 2130968893;
+			
+			// aapt resource value: 0x7f04013e
+			public const int high = 2130968894;
+			
+			// aapt resource value: 0x7f04013f
+			public const int level_completed = 2130968895;
+			
+			// aapt resource value: 0x7f040140
+			public const int locked_level_popup_title = 2130968896;
+			
+			// aapt resource value: 0x7f040141
+			public const int NegativeFeedback_1 = 2130968897;
+			
+			// aapt resource value: 0x7f040142
+			public const int NegativeFeedback_2 = 2130968898;
+			
+			// aapt resource value: 0x7f040143
+			public const int NegativeFeedback_3 = 2130968899;
+			
+			// aapt resource value: 0x7f040144
+			public const int NegativeFeedback_4 = 2130968900;
+			
+			// aapt resource value: 0x7f040145
+			public const int NegativeFeedback_5 = 2130968901;
+			
+			// aapt resource value: 0x7f040146
+			public const int NegativeFeedback_6 = 2130968902;
+			
+			// aapt resource value: 0x7f040147
+			public const int NegativeFeedback_7 = 2130968903;
+			
+			// aapt resource value: 0x7f040148
+			public const int new_level_message = 2130968904;
+			
+			// aapt resource value: 0x7f040149
+			public const int new_level_title = 2130968905;
+			
+			// aapt resource value: 0x7f04014a
+			public const int no_player_selected_text = 2130968906;
+			
+			// aapt resource value: 0x7f04014b
+			public const int noSelectedProfile = 2130968907;
+			
+			// aapt resource value: 0x7f04014c
+			public const int play_repeater_numList_body_text = 2130968908;
+			
+			// aapt resource value: 0x7f04014d
+			public const int play_repeater_wordList_body_text = 2130968909;
+			
+			// aapt resource value: 0x7f04014e
+			public const int play_today_gameStart_text = 2130968910;
+			
+			// aapt resource value: 0x7f04014f
+			public const int play_wordList_body_text = 2130968911;
+			
+			// aapt resource value: 0x7f040150
+			public const int play_wordracer_body_text = 2130968912;
+			
+			// aapt resource value: 0x7f040151
+			public const int PositiveFeedback_1 = 2130968913;
+			
+			// aapt resource value: 0x7f040152
+			public const int PositiveFeedback_2 = 2130968914;
+			
+			// aapt resource value: 0x7f040153
+			public const int PositiveFeedback_3 = 2130968915;
+			
+			// aapt resource value: 0x7f040154
+			public const int PositiveFeedback_4 = 2130968916;
+			
+			// aapt resource value: 0x7f040155
+			public const int PositiveFeedback_5 = 2130968917;
+			
+			// aapt resource value: 0x7f040156
+			public const int PositiveFeedback_6 = 2130968918;
+			
+			// aapt resource value: 0x7f040157
+			public const int quit_game_confirmation = 2130968919;
+			
+			// aapt resource value: 0x7f040158
+			public const int repeated_words_game_name = 2130968920;
+			
+			// aapt resource value: 0x7f040159
+			public const int round_time_out = 2130968921;
+			
+			// aapt resource value: 0x7f04015a
+			public const int tooltip_locked_level_body = 2130968922;
+			
+			// aapt resource value: 0x7f04015b
+			public const int track_progress = 2130968923;
+			
+			// aapt resource value: 0x7f04015c
+			public const int track_progress_details = 2130968924;
+			
+			// aapt resource value: 0x7f04015d
+			public const int volume_playing = 2130968925;
+			
+			// aapt resource value: 0x7f04015e
+			public const int word_racer_game_name = 2130968926;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -62,9 +62,9 @@ namespace HearCoachUI_MonoDroid
                     GameState = new WordTargetGameState(XDocument.Load(Assets.Open("WordTargetGameScoring.xml")));
                     FindViewById<ImageView>(Resource.Id.gameicon).SetImageResource(Resource.Drawable.WordTarget);
                     break;
-                case Game.SpeechPerceptionTraining:
+                case Game.Repeater:
                     gameNameTextView.Text = GetString(Resource.String.repeated_words_game_name);
-                    GameState = new WordTargetGameState(XDocument.Load(Assets.Open("WordTargetGameScoring.xml")));
+                    GameState = new RepeaterGameState(XDocument.Load(Assets.Open("RepeaterGameScoring.xml")));
                     FindViewById<ImageView>(Resource.Id.gameicon).SetImageResource(Resource.Drawable.SpeechPerceptionTraining);
                     break;
                 case Game.WordRacer:

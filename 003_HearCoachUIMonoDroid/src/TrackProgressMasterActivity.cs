@@ -56,7 +56,7 @@ namespace HearCoachUI_MonoDroid
             TimeSpan time = TimeSpan.FromSeconds((double)wordTargetSummary.TotalTime);
             concentrationTime.Text = time.ToString(@"g", CultureInfo.CurrentCulture);
                 
-            IGameScoreSummary repeaterSummary = ScoresManager.GetScoreSummary(CurrentPlayer, Game.SpeechPerceptionTraining);
+            IGameScoreSummary repeaterSummary = ScoresManager.GetScoreSummary(CurrentPlayer, Game.Repeater);
                 
             TextView cementTextView = FindViewById<TextView>(Resource.Id.cment_highscore);
             cementTextView.Text = repeaterSummary.HighScore.ToString(CultureInfo.CurrentCulture);
@@ -74,7 +74,7 @@ namespace HearCoachUI_MonoDroid
             time = TimeSpan.FromSeconds((double)wordRacerSummary.TotalTime);
             racerTimeCompleted.Text = time.ToString(@"g", CultureInfo.CurrentCulture);
 
-            MessageCenter<Message>.Instance.SendMessage(Message.TrackProgressMasterActivity_Start, this, null);
+            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_SUMMARY_SELECTED, this, null);
         }
         #endregion
             
@@ -83,19 +83,19 @@ namespace HearCoachUI_MonoDroid
         void WordTargetClicked (object sender, EventArgs e)
         {
             NavigationManager.NavigateToTrackProgressDetails(this, Game.WordTarget);
-            MessageCenter<Message>.Instance.SendMessage(Message.ConcentrationProgress_Navigate, this, null);
+            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_CONCENTRATION_DETAIL_SELECTED, this, null);
         }
 
         void RepeaterClicked (object sender, EventArgs e)
         {
-            NavigationManager.NavigateToTrackProgressDetails(this, Game.SpeechPerceptionTraining);
-            MessageCenter<Message>.Instance.SendMessage(Message.RepeaterProgress_Navigate, this, null);
+            NavigationManager.NavigateToTrackProgressDetails(this, Game.Repeater);
+            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_REPEATER_DETAIL_SELECTED, this, null);
         }
 
         void WordRacerClicked (object sender, EventArgs e)
         {
             NavigationManager.NavigateToTrackProgressDetails(this, Game.WordRacer);
-            MessageCenter<Message>.Instance.SendMessage(Message.RepeaterProgress_Navigate, this, null);
+            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_REPEATER_DETAIL_SELECTED, this, null);
         }
         #endregion
     }

@@ -1,0 +1,8 @@
+namespace HearCoachUI_MonoDroid
+{
+    public enum CarSide
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+using Android.Widget;
+
+namespace HearCoachUI_MonoDroid
+{
+    public interface IScaleFont
+    {
+        void Scale(Button button);
+        void Scale(TextView textView);
+    }
+}
