@@ -11,12 +11,17 @@ namespace HearCoach.Tests
 	{
 		public static readonly string Home = Path.Combine(Path.GetTempPath(), "hearcoach-tests-" + Guid.NewGuid().ToString("N"));
 
+		/// <summary>Standard error, the device's log, where the audio stand-in says what it plays.</summary>
+		public static readonly StringWriter Log = new StringWriter();
+		public static readonly TextWriter SyncLog = TextWriter.Synchronized(Log);
+
 		/// <summary>The tests get their own HOME, so the database starts clean and the user's is never touched.</summary>
 		[ModuleInitializer]
 		public static void Init()
 		{
 			Directory.CreateDirectory(Path.Combine(Home, "Documents")); // the Personal folder
 			Environment.SetEnvironmentVariable("HOME", Home);
+			Console.SetError(SyncLog);
 		}
 
 		/// <summary>Writes a silent 8 kHz 16-bit mono WAV of the given length.</summary>
