@@ -94,6 +94,11 @@ namespace Android.App
 			}
 		}
 
+		private static void Invoke(Action action)
+		{
+			Invoke(() => { action(); return 0; });
+		}
+
 		/// <summary>Runs the action on the UI thread and waits for it; its exception is thrown here.</summary>
 		private static T Invoke<T>(Func<T> action)
 		{
@@ -300,7 +305,6 @@ namespace Android.App
 				Application.OnCreate();
 				Type launcher = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>() != null && t.GetCustomAttribute<ActivityAttribute>().MainLauncher);
 				StartActivity(new Intent(Application, launcher));
-				return 0;
 			});
 			Settle();
 		}
@@ -308,6 +312,24 @@ namespace Android.App
 		#endregion
 
 		#region Commands
+
+		private static Activity Current
+		{
+			get
+			{
+				if (Top == null)
+					throw new InvalidOperationException("No activity is open: the app has closed.");
+				return Top;
+			}
+		}
+
+		private static View Shown(string id)
+		{
+			View view = ShownViews().FirstOrDefault(v => IdName(v) == id);
+			if (view == null)
+				throw new ArgumentException("Nothing shown is called \"" + id + "\"");
+			return view;
+		}
 
 		/// <summary>Views shown on the top activity's screen, in the order of the tree.</summary>
 		private static IEnumerable<View> ShownViews()
@@ -360,33 +382,33 @@ namespace Android.App
 			});
 		}
 
-		/// <summary>Taps a dialog button, else a shown and enabled view by id name or text (a clickable one first), else a menu item.</summary>
+		/// <summary>Taps the open dialog's or menu's button, else a shown and enabled view by id name or text (a clickable one first).</summary>
 		public static void Tap(string target)
 		{
 			Invoke(() =>
 			{
-				Activity top = Top;
+				Activity top = Current;
 				AlertDialog dialog = top.Dialogs.LastOrDefault();
 				if (dialog != null)
 				{
 					if (!dialog.Buttons.Any(b => b.Key == target))
 						throw new ArgumentException("The dialog has no button \"" + target + "\"");
 					dialog.Click(target);
-					return 0;
 				}
-				View view = ShownViews().FirstOrDefault(v => IdName(v) == target) ?? ShownViews().OrderBy(v => !v.Clickable).FirstOrDefault(v => v is TextView && ((TextView)v).Text == target);
-				if (view != null)
+				else if (top.OptionsMenu != null)
 				{
+					MenuItem item = top.OptionsMenu.Items.FirstOrDefault(i => ResourceName("Id", i.ItemId) == target || i.Title == target);
+					if (item == null)
+						throw new ArgumentException("The menu has no item \"" + target + "\"");
+					top.OptionsMenu = null;
+					top.OnOptionsItemSelected(item);
+				}
+				else
+				{
+					View view = ShownViews().FirstOrDefault(v => IdName(v) == target) ?? ShownViews().OrderBy(v => !v.Clickable).FirstOrDefault(v => v is TextView && ((TextView)v).Text == target) ?? Shown(target);
 					if (view.Enabled)
 						view.PerformClick();
-					return 0;
 				}
-				IMenuItem item = top.OptionsMenu == null ? null : top.OptionsMenu.Items.FirstOrDefault(i => ResourceName("Id", i.ItemId) == target || i.Title == target);
-				if (item == null)
-					throw new ArgumentException("Nothing shown is called \"" + target + "\"");
-				top.OptionsMenu = null;
-				top.OnOptionsItemSelected(item);
-				return 0;
 			});
 			Settle();
 		}
@@ -396,12 +418,11 @@ namespace Android.App
 		{
 			Invoke(() =>
 			{
-				View view = ShownViews().First(v => IdName(v) == id);
+				View view = Shown(id);
 				if (view is SeekBar)
 					((SeekBar)view).Progress = value;
 				else
 					((HorizontalScrollView)view).Swipe(value);
-				return 0;
 			});
 			Settle();
 		}
@@ -411,11 +432,10 @@ namespace Android.App
 		{
 			Invoke(() =>
 			{
-				Activity top = Top;
+				Activity top = Current;
 				var menu = new Menu();
 				if (top.OnCreateOptionsMenu(menu))
 					top.OptionsMenu = menu;
-				return 0;
 			});
 			if (id != null)
 				Tap(id);
@@ -428,7 +448,7 @@ namespace Android.App
 		{
 			Invoke(() =>
 			{
-				Activity top = Top;
+				Activity top = Current;
 				AlertDialog dialog = top.Dialogs.LastOrDefault();
 				if (top.OptionsMenu != null)
 					top.OptionsMenu = null;
@@ -439,7 +459,6 @@ namespace Android.App
 				}
 				else
 					top.OnBackPressed();
-				return 0;
 			});
 			Settle();
 		}
