@@ -92,7 +92,6 @@ namespace Android.App
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnResume() { }
 		protected virtual void OnPause() { }
-		protected virtual void OnDestroy() { }
 		public virtual void OnLowMemory() { }
 
 		/// <summary>Pops the fragment back stack, or finishes the activity when it is empty.</summary>
@@ -171,7 +170,6 @@ namespace Android.App
 		{
 			Destroyed = true;
 			FragmentManager.Destroy();
-			OnDestroy();
 			Dialogs.Clear();
 		}
 	}

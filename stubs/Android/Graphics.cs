@@ -181,10 +181,6 @@ namespace Android.Graphics
 	/// <summary>Nothing is drawn here.</summary>
 	public class Canvas : Java.Lang.Object
 	{
-		public Canvas()
-		{
-		}
-
 		public Canvas(Bitmap bitmap)
 		{
 		}
