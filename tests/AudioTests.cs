@@ -13,6 +13,7 @@ namespace HearCoach.Tests
 		{
 			Assert.Equal(0.1f, DecibelToVolumeConverter.ConvertDecibelsToVolumeLevel(72f), 4);
 			Assert.Equal(0.26f, DecibelToVolumeConverter.ConvertDecibelsToVolumeLevel(80f), 4);
+			Assert.Equal(0.082f, DecibelToVolumeConverter.ConvertDecibelsToVolumeLevel(68f), 4); // between 52 and 72, nearer 77 than 52
 			Assert.Equal(1.2f, DecibelToVolumeConverter.ConvertDecibelsToVolumeLevel(96f), 4);
 		}
 
@@ -66,6 +67,7 @@ namespace HearCoach.Tests
 			player.Initialize();
 			int finished = 0;
 			player.PlaySoundFinished += (sender, e) => finished++;
+			player.MuteBackgroundSound(); // no noise yet: nothing to mute
 
 			player.PlaySound(noise, word, 0, true);
 			long elapsed = Pump(player, 4000, () => finished > 0);
@@ -82,6 +84,8 @@ namespace HearCoach.Tests
 			Assert.InRange(elapsed, 650, 2600);
 			Pump(player, 300, () => false);
 			Assert.Equal(2, finished);
+			player.StopSound();
+			player.MuteBackgroundSound(); // the noise was released: nothing to mute
 			player.Dispose();
 		}
 

@@ -1,7 +1,7 @@
 /*
  * Maps a sound level in decibels to an FMOD volume using a fixed table of nine points, from 12 dB
  * at 0.0001 up to 94 dB at 1. A level that falls between points is estimated along the straight
- * line through the two nearest table entries.
+ * line through the table entries on either side of it.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -40,12 +40,13 @@ namespace HearCoachAudio
 		{
 			// get list of keys (sorted by absolute distance to given decibel)
 			IList<float> keys = decibelVolumeDictionary.Keys.OrderBy(x => System.Math.Abs(decibels - x)).ToList();
-			// Takes the two nearest keys. For example, at 80 dB those are 82 (0.3) and 77 (0.2),
-			// giving (80-82)*(0.2-0.3)/(77-82)+0.3 = 0.26. A level outside 12 to 94 extrapolates
-			// along the end segment, so 96 gives 1.2. A tie such as 84.5 may pick 82 or 87 first,
-			// but both define the same line and give 0.4.
+			// Takes the nearest key and the nearest one on the other side of the level. For example,
+			// at 80 dB those are 82 (0.3) and 77 (0.2), giving (80-82)*(0.2-0.3)/(77-82)+0.3 = 0.26,
+			// and at 68 dB they are 72 and 52, giving 0.082. A level outside 12 to 94 has no key on
+			// the other side and extrapolates along the end segment, so 96 gives 1.2. A tie such as
+			// 84.5 may pick 82 or 87 first, but both define the same line and give 0.4.
 			float closestDb = keys[0];
-			float secondClosestDb = keys[1];
+			float secondClosestDb = keys.Where(x => (x - decibels) * (closestDb - decibels) < 0).DefaultIfEmpty(keys[1]).First();
 			float mappedClosestDb = decibelVolumeDictionary[closestDb];
 			float mappedSecondClosestDb = decibelVolumeDictionary[secondClosestDb];
 

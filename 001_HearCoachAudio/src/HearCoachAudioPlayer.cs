@@ -409,11 +409,16 @@ namespace HearCoachAudio
 		public void MuteBackgroundSound()
 		{
 			// Silences the noise without pausing or releasing it; the next PlaySound sets the
-			// volume again from its arguments.
+			// volume again from its arguments. Before any PlaySound there is no channel, and after
+			// StopSound its stale handle's ERR_INVALID_HANDLE is skipped, as in PauseSound.
 			FMOD.RESULT result;
 
-			result = backgroundChannel.setVolume(0);
-			ERRCHECK(result);
+			if (backgroundChannel != null)
+			{
+				result = backgroundChannel.setVolume(0);
+				if (result != FMOD.RESULT.ERR_INVALID_HANDLE)
+					ERRCHECK(result);
+			}
 
 		}
 
