@@ -52,6 +52,7 @@ namespace HearCoachLogic
             for (int n = 0; n < wordsNeeded; n++)
             {
                 returnValue.Add(completeList[Random.Next(completeList.Count)]);
+                completeList.Remove(returnValue[n]);
             }
 
             return returnValue;

@@ -39,7 +39,8 @@ namespace HearCoachLogic
                 }
                 else
                 {
-                    return _db.Insert(item);
+                    _db.Insert(item);
+                    return item.Id;
                 }
             }
         }
