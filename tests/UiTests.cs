@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using HearCoachLogic;
+using Messaging;
 using Xunit;
 
 namespace HearCoach.Tests
@@ -142,6 +144,12 @@ namespace HearCoach.Tests
 			Phone.Tap("btnTrackProgress");
 			string progress = Phone.WaitFor("TrackProgressMasterActivity");
 			Assert.True(int.Parse(Phone.Text(progress, "word_target_highscore")) >= points);
+
+			Host.Back(); // the end screen again, as it was, and no second popup
+			string again = Phone.WaitFor("tvPoints");
+			Assert.Contains("\"Level completed: 1\"", again);
+			Assert.Contains("tvPoints  TextView  \"" + points + "/35\"", again);
+			Assert.DoesNotContain("dialog:", again);
 		}
 
 		[Fact]
@@ -241,6 +249,8 @@ namespace HearCoach.Tests
 		public void WordRacerGameRacesToTheFinish()
 		{
 			Phone.Play("wordRacerButton", "ButtonOne");
+			Assert.Contains("Banner", Phone.Tap("btnPlay")); // paused while the game's banner flies in: it waits
+			Phone.Tap("btnPlay");
 			for (int round = 1; round <= 3; round++)
 			{
 				string screen = Phone.WaitFor("tvProgress  TextView  \"" + round + " / 3\"");
@@ -279,7 +289,12 @@ namespace HearCoach.Tests
 			scores.AddScore(Phone.Player, Game.WordRacer, 2, 45, 45, 70);
 			Phone.Tap("trackProgressButton");
 			Phone.WaitFor("TrackProgressMasterActivity");
+			var selected = new List<Message>();
+			MessageCenter<Message>.MessageHandler handler = (message, sender, args) => selected.Add(message);
+			MessageCenter<Message>.Instance.SubscribeToMessage(Message.TRACK_PROGRESS_WORDRACER_DETAIL_SELECTED, handler);
 			string details = Phone.Tap("layoutWordRacer");
+			MessageCenter<Message>.Instance.UnsubscribeFromMessage(Message.TRACK_PROGRESS_WORDRACER_DETAIL_SELECTED, handler);
+			Assert.Single(selected);
 			details = Phone.WaitFor("TrackProgressDetailsActivity");
 			Assert.Contains("text_game_name  TextView  \"Word Racer\"", details);
 			Assert.Contains("\"Level 2\"", details);

@@ -40,8 +40,8 @@ namespace HearCoachUI_MonoDroid
 
         public void Pause()
         {
-            this.Animate().Cancel();
             IsPaused = true;
+            this.Animate().Cancel();
             ResetPosition();
         }
 
@@ -79,7 +79,7 @@ namespace HearCoachUI_MonoDroid
         private void RemoveFromParentView()
         {
             var parent = (FrameLayout)this.Parent;
-            if (parent != null)
+            if (parent != null && !IsPaused)
             {
                 parent.RemoveView(this);
             }

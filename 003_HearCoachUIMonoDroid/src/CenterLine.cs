@@ -57,8 +57,8 @@ namespace HearCoachUI_MonoDroid
 
         public void Pause()
         {
-            this.Animate().Cancel();
             Paused = true;
+            this.Animate().Cancel();
         }
 
         protected override void OnSizeChanged(int w, int h, int oldw, int oldh)

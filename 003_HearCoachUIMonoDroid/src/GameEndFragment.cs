@@ -37,6 +37,7 @@ namespace HearCoachUI_MonoDroid
 			_scaleFont.Scale(_rootView.FindViewById<Button>(Resource.Id.btnQuit));
 			_scaleFont.Scale(_rootView.FindViewById<Button>(Resource.Id.btnPlayAgain));
 
+			InitView ();
 			return _rootView;
 		}
 
@@ -106,7 +107,6 @@ namespace HearCoachUI_MonoDroid
 		public override void OnResume ()
 		{
 			base.OnResume ();
-			InitView ();
 		}
 
 		public override void OnPause ()

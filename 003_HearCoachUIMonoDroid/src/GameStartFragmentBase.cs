@@ -264,6 +264,7 @@ namespace HearCoachUI_MonoDroid
         public override void OnResume()
         {
             base.OnResume();
+            _volumeSyncTimer.Start();
             InitializeAudio();
             LockNecessaryLevelButtons();
             UpdateLevelSelection();
@@ -273,6 +274,7 @@ namespace HearCoachUI_MonoDroid
 
         public override void OnPause()
         {
+            _volumeSyncTimer.Stop();
             _timer.Stop();
             _timer.Dispose();
             _timer.Elapsed -= TimerTicked;

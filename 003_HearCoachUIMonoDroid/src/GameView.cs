@@ -39,14 +39,14 @@ namespace HearCoachUI_MonoDroid
             _screenWidth = w;
             _screenHeight = h;
 
-            _background = Bitmap.CreateScaledBitmap(_background, _screenWidth, _screenHeight, true);
-            _banner = Bitmap.CreateScaledBitmap(_banner, _screenWidth/3, _screenHeight/4, true);
+            _background = Bitmap.CreateScaledBitmap(BitmapFactory.DecodeResource(_context.Resources, Resource.Drawable.GameViewBackground), _screenWidth, _screenHeight, true);
+            _banner = Bitmap.CreateScaledBitmap(BitmapFactory.DecodeResource(_context.Resources, Resource.Drawable.GameBanner), _screenWidth/3, _screenHeight/4, true);
 
             _bannerX = _screenWidth/2 - _banner.Width/2;
             _bannerY = (_screenHeight/2) - _banner.Height;
 
 
-            centerSquare = new Rect(_bannerX, _bannerY, _banner.Width, _banner.Height);
+            centerSquare = new Rect(_bannerX, _bannerY, _bannerX + _banner.Width, _bannerY + _banner.Height);
         }
 
         protected override void OnDraw(Canvas canvas)
@@ -220,7 +220,7 @@ namespace HearCoachUI_MonoDroid
 
             private void LimitFrameRate()
             {
-                timeNow = DateTime.Now.Millisecond;
+                timeNow = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                 timeDelta = timeNow - timePrevFrame;
 
                 if (timeDelta < 16)
@@ -234,7 +234,7 @@ namespace HearCoachUI_MonoDroid
                         Console.WriteLine(e.Message);
                     }
                 }
-                timePrevFrame = DateTime.Now.Millisecond;
+                timePrevFrame = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             }
         }
 	}

@@ -56,7 +56,7 @@ namespace HearCoachUI_MonoDroid
             this.WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
             float fontSize = button.TextSize;
             float scaleFactor = displayMetrics.WidthPixels / displayMetrics.ScaledDensity / 512f - 0.2f;
-            button.SetTextSize(Android.Util.ComplexUnitType.Sp, fontSize * scaleFactor);
+            button.SetTextSize(Android.Util.ComplexUnitType.Px, fontSize * scaleFactor);
         }
 
         protected void ScaleFont(TextView textView)
@@ -65,7 +65,7 @@ namespace HearCoachUI_MonoDroid
             this.WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
             float fontSize = textView.TextSize;
             float scaleFactor = displayMetrics.WidthPixels / displayMetrics.ScaledDensity / 512f;
-            textView.SetTextSize(Android.Util.ComplexUnitType.Dip, fontSize * scaleFactor);
+            textView.SetTextSize(Android.Util.ComplexUnitType.Px, fontSize * scaleFactor);
         }
 
         private class DialogProperties

@@ -59,7 +59,7 @@ namespace HearCoachUI_MonoDroid
 			{
 				if (_GameState == null)
 				{
-					_GameState = new RepeaterGameState(XDocument.Load(this.Assets.Open("RepeaterGameScoring.xml")));	
+					_GameState = new RepeaterGameState(XDocument.Parse(this.Assets.GetStringFromAsset("RepeaterGameScoring.xml")));	
 				}
 				return _GameState;
 			}

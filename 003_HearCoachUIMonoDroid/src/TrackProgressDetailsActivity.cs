@@ -59,18 +59,18 @@ namespace HearCoachUI_MonoDroid
             {
                 case Game.WordTarget:
                     gameNameTextView.Text = GetString(Resource.String.concentration_game_name);
-                    GameState = new WordTargetGameState(XDocument.Load(Assets.Open("WordTargetGameScoring.xml")));
+                    GameState = new WordTargetGameState(XDocument.Parse(Assets.GetStringFromAsset("WordTargetGameScoring.xml")));
                     FindViewById<ImageView>(Resource.Id.gameicon).SetImageResource(Resource.Drawable.WordTarget);
                     break;
                 case Game.Repeater:
                     gameNameTextView.Text = GetString(Resource.String.repeated_words_game_name);
-                    GameState = new RepeaterGameState(XDocument.Load(Assets.Open("RepeaterGameScoring.xml")));
+                    GameState = new RepeaterGameState(XDocument.Parse(Assets.GetStringFromAsset("RepeaterGameScoring.xml")));
                     FindViewById<ImageView>(Resource.Id.gameicon).SetImageResource(Resource.Drawable.SpeechPerceptionTraining);
                     break;
                 case Game.WordRacer:
                     gameNameTextView.Text = GetString(Resource.String.word_racer_game_name);
-                    var wordracerConfig = XDocument.Load(Assets.Open("WordRacerConfig.xml"));
-                    var progressXDoc = XDocument.Load(Assets.Open("wordracerlevelprogressinfo.xml"));
+                    var wordracerConfig = XDocument.Parse(Assets.GetStringFromAsset("WordRacerConfig.xml"));
+                    var progressXDoc = XDocument.Parse(Assets.GetStringFromAsset("wordracerlevelprogressinfo.xml"));
                     GameState = new WordRacerGameState(wordracerConfig, progressXDoc);
                     FindViewById<ImageView>(Resource.Id.gameicon).SetImageResource(Resource.Drawable.WordRacer);
                     break;

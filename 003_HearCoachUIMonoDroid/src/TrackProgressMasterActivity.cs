@@ -95,7 +95,7 @@ namespace HearCoachUI_MonoDroid
         void WordRacerClicked (object sender, EventArgs e)
         {
             NavigationManager.NavigateToTrackProgressDetails(this, Game.WordRacer);
-            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_REPEATER_DETAIL_SELECTED, this, null);
+            MessageCenter<Message>.Instance.SendMessage(Message.TRACK_PROGRESS_WORDRACER_DETAIL_SELECTED, this, null);
         }
         #endregion
     }

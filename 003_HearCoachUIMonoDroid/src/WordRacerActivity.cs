@@ -58,8 +58,8 @@ namespace HearCoachUI_MonoDroid
             {
                 if (_GameState == null)
                 {
-                    XDocument levelConfigDocument = XDocument.Load(this.Assets.Open("WordRacerConfig.xml"));
-                    XDocument levelWordProgressInfoDocument = XDocument.Load(this.Assets.Open("wordracerlevelprogressinfo.xml"));
+                    XDocument levelConfigDocument = XDocument.Parse(this.Assets.GetStringFromAsset("WordRacerConfig.xml"));
+                    XDocument levelWordProgressInfoDocument = XDocument.Parse(this.Assets.GetStringFromAsset("wordracerlevelprogressinfo.xml"));
                     _GameState = new WordRacerGameState(levelConfigDocument, levelWordProgressInfoDocument);
                 }
 

@@ -74,7 +74,7 @@ namespace HearCoachUI_MonoDroid
 
         private Banner _scoreBanner;
 
-        private CenterLine[] _centerLines;
+        private CenterLine[] _centerLines = new CenterLine[0];
 
         private bool _alreadyAdded;
 
@@ -436,7 +436,10 @@ namespace HearCoachUI_MonoDroid
         {
             ShowInvisibleTiles();
 
-            _banner.Pause();
+            if (_banner != null)
+            {
+                _banner.Pause();
+            }
 
             foreach(CenterLine cl in _centerLines)
             {
@@ -487,6 +490,7 @@ namespace HearCoachUI_MonoDroid
                     }
 
                     animation = new TranslateAnimation(buttonAnimationFromX, buttonAnimationToX, 0f, 0f);
+                    animation.Duration = 120;
                     _wordAnswerBox.StartAnimation(animation);
                     ChainAnimations(animation);
 
@@ -553,7 +557,7 @@ namespace HearCoachUI_MonoDroid
             ResetAnswerButton();
             this.DisableWordButtons();
 
-            StringBuilder builder = new StringBuilder();
+            System.Text.StringBuilder builder = new System.Text.StringBuilder();
 
             for (int index = 0; index < _wordRacerController.GameState.CurrentAttempt; index++)
             {

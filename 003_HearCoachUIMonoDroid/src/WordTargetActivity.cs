@@ -68,7 +68,7 @@ namespace HearCoachUI_MonoDroid
 			{
 				if (_GameState == null)
 				{
-					_GameState = new WordTargetGameState(XDocument.Load(this.Assets.Open("WordTargetGameScoring.xml")));	
+					_GameState = new WordTargetGameState(XDocument.Parse(this.Assets.GetStringFromAsset("WordTargetGameScoring.xml")));	
 				}
 				return _GameState;
 			}
