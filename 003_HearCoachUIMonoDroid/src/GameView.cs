@@ -39,8 +39,8 @@ namespace HearCoachUI_MonoDroid
             _screenWidth = w;
             _screenHeight = h;
 
-            _background = Bitmap.CreateScaledBitmap(BitmapFactory.DecodeResource(_context.Resources, Resource.Drawable.GameViewBackground), _screenWidth, _screenHeight, true);
-            _banner = Bitmap.CreateScaledBitmap(BitmapFactory.DecodeResource(_context.Resources, Resource.Drawable.GameBanner), _screenWidth/3, _screenHeight/4, true);
+            _background = Bitmap.CreateScaledBitmap(_background, _screenWidth, _screenHeight, true);
+            _banner = Bitmap.CreateScaledBitmap(_banner, _screenWidth/3, _screenHeight/4, true);
 
             _bannerX = _screenWidth/2 - _banner.Width/2;
             _bannerY = (_screenHeight/2) - _banner.Height;

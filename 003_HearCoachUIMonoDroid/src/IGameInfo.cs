@@ -7,6 +7,5 @@ namespace HearCoachUI_MonoDroid
         IPlayer GetCurrentPlayer();
         IScoresManager GetScoresManager();
         GameState GetGameState();
-        GameState RenewGameState();
     }
 }
