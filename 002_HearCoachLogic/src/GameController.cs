@@ -299,12 +299,12 @@ namespace HearCoachLogic
 
         protected void SaveScore()
         {
-            var lastScore = GameState.CurrentScore;
+            var scoreBeforeBonus = GameState.CurrentScore;
             
 			GameState.CalculateScore(ScoresManager.GetScoreSummary(Player, GameState.Game));
 			
             int highestUnlockedLevelBeforeScore = GetHighestUnlockedLevel();
-            ScoresManager.AddScore(Player, GameState.Game, GameState.CurrentLevel, GameState.CurrentScore, lastScore, GameState.CurrentTime);
+            ScoresManager.AddScore(Player, GameState.Game, GameState.CurrentLevel, GameState.CurrentScore, scoreBeforeBonus, GameState.CurrentTime);
             int highestUnlockedLevelAfterScore = GetHighestUnlockedLevel();
             JustUnlockedLevel = highestUnlockedLevelBeforeScore == highestUnlockedLevelAfterScore ? 0 : highestUnlockedLevelAfterScore;
         }

@@ -83,7 +83,7 @@ namespace HearCoachLogic
 
         public int MaxLevel 
         { 
-            get { return Convert.ToInt32(GameScoring.Descendants("pointDistribution").Count()); } 
+            get { return GameScoring.Descendants("pointDistribution").Count(); } 
         }
 
         public int DBStepSizeForCurrentLevel 

@@ -29,7 +29,7 @@ namespace HearCoachLogic
         public void AddScore(IPlayer player, Game game, int level, int score, int scoreBeforeBonus, int elapsedTime)
         {
             // First see if we can just update the GameLevelScoreSummary
-            IGameLevelScoreSummary gameLevelScoreSummary = (IGameLevelScoreSummary)ScoreDatabase.GetGameLevelScoreSummary(player, game, level);
+            IGameLevelScoreSummary gameLevelScoreSummary = ScoreDatabase.GetGameLevelScoreSummary(player, game, level);
 
             if (gameLevelScoreSummary != null)
             {

@@ -37,9 +37,9 @@ namespace HearCoachLogic
 
             int tileCount = 0;
             XElement attempt = this.ProgressScoring.Root.Descendants("attempt").ElementAtOrDefault(round - 1);
-            XElement pacer = attempt.Descendants("racer").FirstOrDefault();
+            XElement racer = attempt.Descendants("racer").FirstOrDefault();
 
-            tileCount = Convert.ToInt32(pacer.Value);
+            tileCount = Convert.ToInt32(racer.Value);
 
             return tileCount;
         }

@@ -41,8 +41,8 @@ namespace HearCoachLogic
             string soundFilePath = _filePathHelper(GetAudioPrefix() + GameBoard.AnswerWordList[0], "wav");
             
             //Configurable mapping of level to backgroundNoiseFile
-            JsonValue _json = JsonValue.Parse(_backgroundNoiseMappingsJson);
-            string noiseFile = _json[GameState.CurrentLevel-1];
+            JsonValue json = JsonValue.Parse(_backgroundNoiseMappingsJson);
+            string noiseFile = json[GameState.CurrentLevel-1];
 
             string backgroundSoundFilePath = _filePathHelper(noiseFile, "wav");
 
