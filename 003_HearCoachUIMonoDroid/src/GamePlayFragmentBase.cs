@@ -305,11 +305,7 @@ namespace HearCoachUI_MonoDroid
 
 			_roundTimeProgressBar.Progress = _roundTimeProgressBar.Max;
 
-			GameController gameController = GameController;
-
-			IGameBoard gameBoard = gameController.GameBoard;
-
-			var wordCount = gameBoard.GameBoardWordList.Length;
+			var wordCount = GameController.GameBoard.GameBoardWordList.Length;
 			for (int w = 0; w < wordCount; w++) {
 				_wordButtons[w].Text = GameController.GameBoard.GameBoardWordList[w];
 			}

@@ -94,9 +94,9 @@ namespace HearCoachUI_MonoDroid
         {
             DisplayMetrics metrics = new DisplayMetrics();
             this.Activity.WindowManager.DefaultDisplay.GetMetrics(metrics);
-            float density2 = metrics.Density;
-            _px1 = (int)Math.Ceiling(density2 * 62);
-            _px2 = (int)Math.Ceiling(density2 * 497);
+            float density = metrics.Density;
+            _px1 = (int)Math.Ceiling(density * 62);
+            _px2 = (int)Math.Ceiling(density * 497);
 
             _scaleFont.Scale(_rootView.FindViewById<TextView>(Resource.Id.gameStartGameNameText));
             _scaleFont.Scale(_rootView.FindViewById<TextView>(Resource.Id.gameStartBodyText));
@@ -344,9 +344,9 @@ namespace HearCoachUI_MonoDroid
         private bool IsLevelLocked(int level)
         {
             IGameScoreSummary currentPlayerScoreSummary = _gameInfo.GetScoresManager().GetScoreSummary(_gameInfo.GetCurrentPlayer(), Game);
-            GameState game = _gameInfo.GetGameState();
+            GameState gameState = _gameInfo.GetGameState();
 
-            return game.IsLevelLocked(level, currentPlayerScoreSummary);
+            return gameState.IsLevelLocked(level, currentPlayerScoreSummary);
         }
 
         private int GetLevelOfLevelButton(ImageButton button)
@@ -360,9 +360,9 @@ namespace HearCoachUI_MonoDroid
             var scoreSummary = gameScores.GetScoreSummary(_gameInfo.GetCurrentPlayer(), Game); 
             var gameState = _gameInfo.GetGameState();
 
-            int lockLevel = gameState.SuggestLevelToPlay(scoreSummary);
+            int suggestedLevel = gameState.SuggestLevelToPlay(scoreSummary);
 
-            var levelbtn = _levelButtons[lockLevel - 1];
+            var levelbtn = _levelButtons[suggestedLevel - 1];
             HandleUnlockedLevelButtonTap(levelbtn);
         }
     }

@@ -63,23 +63,22 @@ namespace HearCoachUI_MonoDroid
 
         void AnimateAdvancement(int positions)
         {
-            int shortPositions = positions;
-            if (shortPositions != 0)
+            if (positions != 0)
             {
                 if (_side == CarSide.Left)
                 {
-                    Animate().TranslationXBy(0.007f * _gameWindowRect.Right * shortPositions).
-                       TranslationYBy(-(0.02f * _gameWindowRect.Bottom) * shortPositions).
-                       ScaleXBy(-.04f * shortPositions).
-                       ScaleYBy(-.04f * shortPositions).
+                    Animate().TranslationXBy(0.007f * _gameWindowRect.Right * positions).
+                       TranslationYBy(-(0.02f * _gameWindowRect.Bottom) * positions).
+                       ScaleXBy(-.04f * positions).
+                       ScaleYBy(-.04f * positions).
                        SetDuration(500);
                 }
                 else
                 {
-                    Animate().TranslationXBy(-(.007f * _gameWindowRect.Right) * shortPositions).
-                        TranslationYBy(-(0.02f * _gameWindowRect.Bottom) * shortPositions).
-                        ScaleXBy(-.04f * shortPositions).
-                       ScaleYBy(-.04f * shortPositions).
+                    Animate().TranslationXBy(-(.007f * _gameWindowRect.Right) * positions).
+                        TranslationYBy(-(0.02f * _gameWindowRect.Bottom) * positions).
+                        ScaleXBy(-.04f * positions).
+                       ScaleYBy(-.04f * positions).
                        SetDuration(500);
                 }
             }

@@ -212,7 +212,7 @@ namespace HearCoachUI_MonoDroid
 
         private void AddPageIndicators(LinearLayout indicatorLayout)
         {
-            int indicatorWidth = (int)FindViewById<LinearLayout>(Resource.Id.linearlayout).LayoutParameters.Width;
+            int indicatorWidth = FindViewById<LinearLayout>(Resource.Id.linearlayout).LayoutParameters.Width;
             _indicators = new PageIndicator[_levelsPlayed];
             _currentPage = 0;
             for (int m = 0; m < _levelsPlayed; m++)

@@ -58,12 +58,12 @@ namespace HearCoachUI_MonoDroid
                 
             IGameScoreSummary repeaterSummary = ScoresManager.GetScoreSummary(CurrentPlayer, Game.Repeater);
                 
-            TextView cementTextView = FindViewById<TextView>(Resource.Id.cment_highscore);
-            cementTextView.Text = repeaterSummary.HighScore.ToString(CultureInfo.CurrentCulture);
+            TextView repeaterHighScore = FindViewById<TextView>(Resource.Id.cment_highscore);
+            repeaterHighScore.Text = repeaterSummary.HighScore.ToString(CultureInfo.CurrentCulture);
 
-            TextView cementTimecompleted = FindViewById<TextView>(Resource.Id.cment_time);
+            TextView repeaterTimeCompleted = FindViewById<TextView>(Resource.Id.cment_time);
             time = TimeSpan.FromSeconds((double)repeaterSummary.TotalTime);
-            cementTimecompleted.Text = time.ToString(@"g", CultureInfo.CurrentCulture);
+            repeaterTimeCompleted.Text = time.ToString(@"g", CultureInfo.CurrentCulture);
 
             IGameScoreSummary wordRacerSummary = ScoresManager.GetScoreSummary(CurrentPlayer, Game.WordRacer);
 

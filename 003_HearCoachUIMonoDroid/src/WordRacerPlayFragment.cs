@@ -425,8 +425,7 @@ namespace HearCoachUI_MonoDroid
             animation.Duration = 120;
             _wordAnswerBox.StartAnimation(animation);
 
-            Java.Lang.Object systemService = Activity.GetSystemService(global::Android.Content.Context.VibratorService);
-            global::Android.OS.Vibrator vibrator = (global::Android.OS.Vibrator)systemService;
+            Vibrator vibrator = (Vibrator)Activity.GetSystemService(Context.VibratorService);
             vibrator.Vibrate(500);
 
             ChainAnimations(animation);
@@ -662,10 +661,10 @@ namespace HearCoachUI_MonoDroid
                 if (_wordRacerController == null)
                 {
                     GameState gameState = _gameInfo.GetGameState();
-                    string jsonFilePath = Activity.Assets.GetStringFromAsset("wordracerChallengeData.json");
+                    string challengeDataJson = Activity.Assets.GetStringFromAsset("wordracerChallengeData.json");
                     int lowSpin = gameState.LowSpinNum();
                     int highSpin = gameState.HighSpinNum();
-                    WordRacerDataProvider dataProvider = new WordRacerDataProvider(jsonFilePath, lowSpin, highSpin);
+                    WordRacerDataProvider dataProvider = new WordRacerDataProvider(challengeDataJson, lowSpin, highSpin);
                     WordRacerGameBoard gameBoard = new WordRacerGameBoard(gameState, dataProvider);
                     GameTimer gameTimer = new GameTimer(gameState, this);
                     IHearCoachAudioPlayer audioPlayer = new HearCoachAudioPlayer();
